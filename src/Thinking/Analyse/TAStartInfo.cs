@@ -1,0 +1,90 @@
+using System;
+
+namespace Supervision.Search.Thinking.Analyse
+{
+    /// <summary>
+    /// 析数据体。
+    /// </summary>
+    public class TAStartInfo
+    {
+        private string thinkingID;
+        private string name;
+        private string targetID;
+        private string targetName;
+
+        private string source;
+
+        private int level;
+        private int index;
+
+        /// <summary>
+        /// 线索ID。
+        /// </summary>
+        public string ThinkingID
+        {
+            get { return thinkingID;}
+            set { thinkingID = value;}
+        }
+
+        public string Name
+        {
+            get { return name; }
+            set { name = value; }
+        }
+
+        /// <summary>
+        /// PersonID and PersonName are stored in fields named targetID and targetName.
+        /// </summary>
+        public string PersonID
+        {
+            get { return targetID; }
+            set { targetID = value; }
+        }
+
+        public string PersonName
+        {
+            get { return targetName; }
+            set { targetName = value; }
+        }
+
+        public string Source
+        {
+            get { return source; }
+            set { source = value; }
+        }
+
+        /// <summary>
+        /// 线索变量等级
+        /// </summary>
+        public int Level
+        {
+            get { return level; }
+            set { level = value; }
+        }
+
+        public int Index
+        {
+            get { return index; }
+            set { index = value; }
+        }
+
+        /// <summary>
+        /// Copies every public property by reflection, so a property added later is copied too;
+        /// values are assigned as they stand, with strings sharing the same instances.
+        /// </summary>
+        public TAStartInfo Clone()
+        {
+            TAStartInfo tai = new TAStartInfo();
+            System.Reflection.PropertyInfo[] properties = GetType().GetProperties();
+
+            foreach (System.Reflection.PropertyInfo property in properties)
+            {
+                // Every public property here has both a getter and a setter, which SetValue and
+                // GetValue need; a get-only property would make this throw.
+                property.SetValue(tai, property.GetValue(this, null), null);
+            }
+
+            return tai;
+        }
+    }
+}
