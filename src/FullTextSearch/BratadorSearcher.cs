@@ -123,7 +123,7 @@ namespace Supervision.Search.FullTextSearch
                 string tn = GetFilterTable(filtertype);
                 if (tn != "")
                 {
-                    kquery = tnParser.Parse(tn);
+                    kquery = tnParser.Parse(tn.Replace("_", ""));
                     query.Add(kquery, BooleanClause.Occur.MUST_NOT);
                 }
 
@@ -190,7 +190,7 @@ namespace Supervision.Search.FullTextSearch
                     ptn = "TAB_UNIT";
                     break;
                 case "h":
-                    ptn = "TAB_PERSON_ASSETS_HOURSE";
+                    ptn = "TAB_PERSON_ASSETS_HOUSE";
                     break;
                 default:
                     break;

@@ -6,7 +6,7 @@ namespace Supervision.Search.FullTextSearch
     /// This class holds the indexing configuration, meaning which database tables and which folders
     /// to index, and stores it as XML at the configured path.
     /// </summary>
-    class ConfigOperator
+    public class ConfigOperator
     {
         string ConfigPath;
         DSConfig Config;

@@ -7,7 +7,7 @@ using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Index;
 using Lucene.Net.Documents;
 using System.IO;
-using DSConfig;
+using static Supervision.Search.FullTextSearch.DSConfig;
 
 namespace Supervision.Search.FullTextSearch
 {
@@ -33,9 +33,10 @@ namespace Supervision.Search.FullTextSearch
                 TextReader contents = new StreamReader(path);
                 string fileContent = contents.ReadToEnd();
                 Document document = new Document();
-                document.Add(new Field("FilePath", path, Field.Store.YES, Field.Index.NO));
+                document.Add(new Field("DataSource", "Document", Field.Store.YES, Field.Index.NO));
+                document.Add(new Field("DocPath", path, Field.Store.YES, Field.Index.NO));
                 
-                document.Add(new Field("FileContent", new StringReader(fileContent)));
+                document.Add(new Field("Content", new StringReader(fileContent)));
                 return document;
             }
             else
@@ -70,8 +71,9 @@ namespace Supervision.Search.FullTextSearch
                         // then.
                         TextReader contents = new StreamReader(path, System.Text.Encoding.Default);
                         Document document = new Document();
-                        document.Add(new Field("FilePath", path, Field.Store.YES, Field.Index.NO));                        
-                        document.Add(new Field("FileContent", contents));
+                        document.Add(new Field("DataSource", "Document", Field.Store.YES, Field.Index.NO));
+                        document.Add(new Field("DocPath", path, Field.Store.YES, Field.Index.NO));                        
+                        document.Add(new Field("Content", contents));
                         lstDocument.Add(document);
                     }
                 }
@@ -111,6 +113,8 @@ namespace Supervision.Search.FullTextSearch
                     Document document = new Document();
                     document.Add(new Field("DataSource", "DataBase", Field.Store.YES, Field.Index.NO));
                     document.Add(new Field("TableName", tableName, Field.Store.YES, Field.Index.NO));
+                    // 表名过滤按 BratadorSearcher 的写法：大写、去掉下划线
+                    document.Add(new Field("NotTableName", tableName.ToUpper().Replace("_", ""), Field.Store.NO, Field.Index.TOKENIZED));
 
                     // KeyField must name a column of the result, or GetOrdinal throws and the loop
                     // ends in the catch.
@@ -182,11 +186,14 @@ namespace Supervision.Search.FullTextSearch
                 }
                 foreach (string fileType in fileTypes)
                 {
-                    Directory.GetFiles(path, "." + fileType, searchOption);
+                    foreach (string file in Directory.GetFiles(path, "*." + fileType, searchOption))
+                    {
+                        lstDocument.Add(FormatText(file));
+                    }
                 }
 
             }
-            return null;
+            return lstDocument;
         }
 
         #endregion

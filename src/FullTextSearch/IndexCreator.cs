@@ -15,7 +15,7 @@ namespace Supervision.Search.FullTextSearch
     /// Each instance builds a fresh full-text index in the configured folder and must be ended with
     /// Finish.
     /// </summary>
-    class IndexCreator
+    public class IndexCreator
     {
         /// <summary>
         /// The value is read once, when the type is first used. If the indexpath key is missing,

@@ -11,7 +11,6 @@ using System.Text.RegularExpressions;
 using Lucene.Net.Highlight;
 using Lucene.Net.Analysis;
 using Supervision.Search.Thinking.Analyse;
-using PanGu.Dict;
 
 namespace Supervision.Search.FullTextSearch
 {
@@ -49,9 +48,8 @@ namespace Supervision.Search.FullTextSearch
         /// </summary>
         public DataTable GetUtmostPersonName(string keyword, int start, int limit, ref int count, string name, string idcardnum, string mobilephone)
         {
-            // Shifted to one-based here and back to zero-based in the loop; the loop bound start +
-            // limit then lets one row more than limit through, e.g. start 0, limit 10 gives
-            // indexes 0 to 10.
+            // Shifted to one-based here and back to zero-based in the loop, so the loop runs from
+            // start - 1 to start - 1 + limit, e.g. start 0, limit 10 gives indexes 0 to 9.
             start = start + 1;
             string wordstr = keyword;
             // The index folder is the configured root plus "userindex\files", so the setting has
@@ -143,7 +141,7 @@ namespace Supervision.Search.FullTextSearch
                 count = hits.Length();
             }
 
-            for (int i = start -1; i < start + limit && i < count; i++)
+            for (int i = start -1; i < start - 1 + limit && i < count; i++)
             {
                 Document doc = hits.Doc(i);
                 DataRow row = result.NewRow();
@@ -228,7 +226,7 @@ namespace Supervision.Search.FullTextSearch
                 count = hits.Length();
             }
 
-            for (int i = start - 1; i < start + limit && i < count; i++)
+            for (int i = start - 1; i < start - 1 + limit && i < count; i++)
             {
                 Document doc = hits.Doc(i);
                 DataRow row = result.NewRow();
@@ -305,7 +303,7 @@ namespace Supervision.Search.FullTextSearch
                 count = hits.Length();
             }
 
-            for (int i = start -1; i < start + limit && i < count; i++)
+            for (int i = start -1; i < start - 1 + limit && i < count; i++)
             {
                 Document doc = hits.Doc(i);
                 DataRow row = result.NewRow();

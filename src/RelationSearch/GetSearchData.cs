@@ -5,8 +5,6 @@ using System.Data;
 using Newtonsoft.Json;
 using Supervision.DataAccess;
 using Supervision.Common.Web;
-using Supervision.Common.Json;
-using Supervision.Common.Tools;
 using PanGu;
 using Newtonsoft.Json.Linq;
 using Supervision.Common;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Supervision.Search.Relation;
 using System.Data;
 using System.Threading;
 using Newtonsoft.Json;
@@ -10,7 +9,7 @@ namespace Supervision.Search.RelationSearch
     /// <summary>
     /// Relation search. It resolves entered names to person ids and runs one search per person.
     /// </summary>
-    class RelationProcess
+    public class RelationProcess
     {
         private List<string> IDList;//用户输入的关键字列表 
 	    private List<ResultPersonNode> sameNodes;//对比后的结果集节点

@@ -1,4 +1,3 @@
-using Supervision.Common.Comm;
 
 namespace Supervision.Search.RelationSearch
 {

@@ -55,7 +55,9 @@ namespace Supervision.Search.RelationSearch
                     byte[] mbr_pic = (byte[])dr.GetValue(dr.GetOrdinal("ZP"));
                     MemoryStream ms = new MemoryStream(mbr_pic);
 
-                    Image.FromStream(ms).Save(bclj);
+                    // 经托管文件流写入，使路径按当前系统映射
+                    using (FileStream fs = File.Create(bclj))
+                        Image.FromStream(ms).Save(fs, System.Drawing.Imaging.ImageFormat.Jpeg);
 
                     filePath = bsxdlj + "/" + sfzh.Substring(0, 6) + "/" + sfzh.Substring(6, 4) + "/" + sfzh.Substring(10, 2) + "/" + sfzh + ".jpg";
 

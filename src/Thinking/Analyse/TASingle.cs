@@ -2,6 +2,11 @@ namespace Supervision.Search.Thinking.Analyse
 {
     public class TASingle
     {
+        /// <summary>
+        /// 人物关联线索表
+        /// </summary>
+        public const string _TABLE_PERSONCLUE = "t_thinking_personclue";
+
         public void Run(TAStartInfo startInfo)
         {
             StartInfo = startInfo;

@@ -54,6 +54,8 @@ namespace Supervision.Search.Thinking.Common
             t_thinking_person.Columns.Add("postname", typeof(string));
             t_thinking_person.Columns.Add("postlevel", typeof(string));
             t_thinking_person.Columns.Add("persontype", typeof(string));
+            t_thinking_person.Columns.Add("nlevel", typeof(int));
+            t_thinking_person.Columns.Add("nindex", typeof(int));
             // The key is personid alone, so one set holds a person only once, whatever the
             // thinkingid.
             t_thinking_person.Constraints.Add("PK_t_thinking_person", t_thinking_person.Columns["personid"], true);
@@ -113,6 +115,16 @@ namespace Supervision.Search.Thinking.Common
             t_thinking_personclue.Columns.Add("mainproblem", typeof(string));
             t_thinking_personclue.Columns.Add("appellee", typeof(string));
             t_thinking_personclue.Columns.Add("appelleeid", typeof(string));
+            t_thinking_personclue.Columns.Add("source", typeof(string));
+            t_thinking_personclue.Columns.Add("actsource", typeof(string));
+            t_thinking_personclue.Columns.Add("idcardnum", typeof(string));
+            t_thinking_personclue.Columns.Add("jubaotime", typeof(string));
+            t_thinking_personclue.Columns.Add("jubaoren", typeof(string));
+            t_thinking_personclue.Columns.Add("approvetime", typeof(string));
+            t_thinking_personclue.Columns.Add("approveman", typeof(string));
+            t_thinking_personclue.Columns.Add("jiubaoproblem", typeof(string));
+            t_thinking_personclue.Columns.Add("jiufajine", typeof(string));
+            t_thinking_personclue.Columns.Add("mainproblemlabel", typeof(string));
             // Each clue is keyed per accused person as well, so one clue can hold several rows.
             t_thinking_personclue.Constraints.Add("PK_t_thinking_personclue",
                 new DataColumn[] { t_thinking_personclue.Columns["thinkingid"], 

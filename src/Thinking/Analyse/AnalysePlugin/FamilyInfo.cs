@@ -37,9 +37,6 @@ namespace Supervision.Search.Thinking.Analyse.AnalysePlugin
                         DataRow drds = DataSource.Tables["t_thinking_personfamily"].NewRow();
                         drds["THINKINGID"] = StartInfo.ThinkingID;
                         drds["PERSONID"] = StartInfo.PersonID;
-                        // The row is added to the table first and filled in afterwards. The later
-                        // assignments change the row already in the table.
-                        DataSource.Tables["t_thinking_personfamily"].Rows.Add(drds);
                         if (dr["person1"].ToString() != StartInfo.PersonID)
                         {
                             drds["FAMILYMEMBERID"] = dr["person1"];
@@ -55,7 +52,7 @@ namespace Supervision.Search.Thinking.Analyse.AnalysePlugin
                             subPlugin1.Index = this.SubPlugins.Count + 1;
                             SubPlugins.Add(subPlugin1);
                             subPlugin1.ParentPlugin = this;
-                            Analyser.Run(new PersonBasicInfo(), startinfo);
+                            Analyser.Run(subPlugin1, startinfo);
                         }
                         if (dr["person2"].ToString() != StartInfo.PersonID)
                         {
@@ -70,11 +67,13 @@ namespace Supervision.Search.Thinking.Analyse.AnalysePlugin
                             subPlugin1.Index = this.SubPlugins.Count + 1;
                             SubPlugins.Add(subPlugin1);
                             subPlugin1.ParentPlugin = this;
-                            Analyser.Run(new PersonBasicInfo(), startinfo);
+                            Analyser.Run(subPlugin1, startinfo);
                         }
                         drds["RELATIONTYPE"] = dr["relationtype"];
+                        // The row is added once it is filled in, since FAMILYMEMBERID is part of the key.
+                        DataSource.Tables["t_thinking_personfamily"].Rows.Add(drds);
                     }
-                    DB.UpdateDataSet(ds, "t_thinking_personfamily");
+                    DB.UpdateDataSet(DataSource, "t_thinking_personfamily");
                 }
             }
             catch (Exception e)

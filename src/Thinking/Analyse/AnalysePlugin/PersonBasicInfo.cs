@@ -35,7 +35,7 @@ namespace Supervision.Search.Thinking.Analyse.AnalysePlugin
                             // otherwise the catch swallows the error.
                             foreach (DataColumn dc in ds.Tables[0].Columns)
                             {
-                                dr_NEW[dc] = ds.Tables[0].Rows[0][dc];
+                                dr_NEW[dc.ColumnName] = ds.Tables[0].Rows[0][dc];
                             }
                             ndataset.Tables["t_thinking_person"].Rows.Add(dr_NEW);
                             // Only the newly added row is pending, so only it is written.

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using Supervision.Search.Thinking.Common;
-using Supervision.Search.Common;
 using Supervision.DataAccess;
 
 namespace Supervision.Search.Thinking.Analyse.AnalysePlugin

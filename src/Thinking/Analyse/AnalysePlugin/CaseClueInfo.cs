@@ -10,7 +10,7 @@ namespace Supervision.Search.Thinking.Analyse.AnalysePlugin
     /// 人物相关案件（线索）。
     /// </summary>
     [AnalyserPlugin("人物案件线索信息")]
-    public class ClueInfo : AnalysePluginBase
+    public class CaseClueInfo : AnalysePluginBase
     {
         protected override void DoWork()
         {
@@ -60,10 +60,8 @@ namespace Supervision.Search.Thinking.Analyse.AnalysePlugin
 
                             apb.ParentPlugin = this;
 
-                            // The run is started with a fresh PersonBasicInfo and the cloned start
-                            // info, not with apb registered above, so apb's Level and Index are
-                            // not the ones handed to Analyser.Run.
-                            Analyser.Run(new PersonBasicInfo(), tai);
+                            // apb, registered above, runs with the cloned start info.
+                            Analyser.Run(apb, tai);
                         }
 
                         // Writes the whole t_thinking_personclue table back once per source row,
