@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Specialized;
+using System.Configuration;
 using System.Data;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Web;
 using Supervision.Common.Web;
@@ -15,6 +18,12 @@ namespace Supervision.Tests
     {
         public DbFixture()
         {
+            // Under Mono, System.Web's HttpRuntime swaps in the web configuration system, which outside
+            // a web host finds none of App.config: start it now and put the application's one back.
+            RuntimeHelpers.RunClassConstructor(typeof(HttpRuntime).TypeHandle);
+            Type client = typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem");
+            typeof(ConfigurationManager).GetMethod("ChangeConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { Activator.CreateInstance(client, true) });
             Directory.CreateDirectory("/tmp/supervision-tests");
             DBFactory.Local.ExecuteNonQuery(CommandType.Text, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.sql")));
         }
