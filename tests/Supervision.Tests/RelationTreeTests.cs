@@ -36,7 +36,9 @@ namespace Supervision.Tests
             bitmap.Save(jpeg, System.Drawing.Imaging.ImageFormat.Jpeg);
             DBFactory.LocalZP.ExecuteNonQuery(CommandType.Text, "insert into smk_ga values ('Z1', '330102198001011234');"
                 + "insert into zx_smk_zpxx values ('Z1', X'" + System.BitConverter.ToString(jpeg.ToArray()).Replace("-", "") + "')");
-            string site = Directory.CreateDirectory("/tmp/supervision-tests/site").FullName;
+            string site = "/tmp/supervision-tests/site";
+            if (Directory.Exists(site))
+                Directory.Delete(site, true);
 
             JArray data = (JArray)JObject.Parse(new TreeSearch().GetAttachData(DbFixture.Request(Node("PE001"), "PE001", site)))["data"];
             Assert.Equal(new[] { "tab_person", "tab_unit", "assets", "tab_person_job", "tab_p_familymember", "t_caseclue", "tab_person_xf", "t_case" },
