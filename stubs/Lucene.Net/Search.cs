@@ -60,7 +60,7 @@ namespace Lucene.Net.Search
 
         public IndexSearcher(string path)
         {
-            reader = L48.Index.DirectoryReader.Open(new L48.Store.SimpleFSDirectory(new System.IO.DirectoryInfo(path)));
+            reader = L48.Index.DirectoryReader.Open(Lucene.Net.Store.FSDirectory.GetDirectory(path, false).Inner);
             inner = new L48.Search.IndexSearcher(reader);
         }
 

@@ -32,7 +32,6 @@ namespace Supervision.Search.Indexer
         /// </summary>
         private static void Build(string path, string sql, string searchField, string[] searchColumns, string[] numberColumns)
         {
-            System.IO.Directory.CreateDirectory(path);
             IndexWriter writer = new IndexWriter(FSDirectory.GetDirectory(path, true), new PanGuAnalyzer(), true);
             IDataReader reader = DBFactory.Local.ExecuteReader(sql);
             while (reader.Read())
