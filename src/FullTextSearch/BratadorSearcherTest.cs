@@ -9,6 +9,7 @@ using Lucene.Net.Highlight;
 using System.Text;
 using PanGu;
 using System.IO;
+using System.Text.RegularExpressions;
 
 
 namespace Supervision.Search.FullTextSearch
@@ -85,9 +86,7 @@ namespace Supervision.Search.FullTextSearch
                     }
                 }
 
-                // Closing here means a second GetResult call on the same instance searches a
-                // closed index.
-                Close();
+                // 搜索器保持打开，同一实例可再次检索，由调用方用 Close 释放
                 return docs;
             }
             else
@@ -172,15 +171,16 @@ namespace Supervision.Search.FullTextSearch
             // The title is encoded before marking so the inserted font tags are not escaped; keys
             // are encoded the same way so they still match.
             title = HtmlEncode(title);
+            // Every key is marked in one case-sensitive pass, so inserted tags, encoded entities and
+            // text already marked are not wrapped again; empty keys are skipped.
+            string pattern = "&#?[a-zA-Z0-9]+;";
             foreach (string key in arrstr)
             {
                 //关键字高亮显示，自定义颜色样式
-                string encodedKey = HtmlEncode(key);
-                // Replacement is case-sensitive and runs in order, so a later key found inside an
-                // earlier key's tag text, such as "red" or "font", would be wrapped again.
-                title = title.Replace(encodedKey, "<font color=\"red\">" + encodedKey + "</font>");
+                if (key != "")
+                    pattern += "|" + Regex.Escape(HtmlEncode(key));
             }
-            return title;
+            return Regex.Replace(title, pattern, m => m.Value.StartsWith("&") ? m.Value : "<font color=\"red\">" + m.Value + "</font>");
         }
 
         private static string HtmlEncode(string text)

@@ -23,8 +23,8 @@ namespace Supervision.Search.FullTextSearch
         #region 格式化为Document
 
         /// <summary>
-        /// Returns null when the file does not exist. The content is indexed from a reader but not
-        /// stored; only the path is stored.
+        /// Returns null when the file does not exist. The path and the content are stored, so
+        /// search hits can show them.
         /// </summary>
         public Document FormatText(string path)
         {
@@ -32,11 +32,12 @@ namespace Supervision.Search.FullTextSearch
             {
                 TextReader contents = new StreamReader(path);
                 string fileContent = contents.ReadToEnd();
+                contents.Close();
                 Document document = new Document();
                 document.Add(new Field("DataSource", "Document", Field.Store.YES, Field.Index.NO));
                 document.Add(new Field("DocPath", path, Field.Store.YES, Field.Index.NO));
                 
-                document.Add(new Field("Content", new StringReader(fileContent)));
+                document.Add(new Field("Content", fileContent, Field.Store.YES, Field.Index.TOKENIZED));
                 return document;
             }
             else
@@ -66,14 +67,14 @@ namespace Supervision.Search.FullTextSearch
                 {
                     if (File.Exists(path))
                     {
-                        // Reads with the system default code page. The reader is handed to the
-                        // Field and is read when the document is indexed, so it stays open until
-                        // then.
+                        // Reads with the system default code page; the text is stored so search
+                        // hits can show it.
                         TextReader contents = new StreamReader(path, System.Text.Encoding.Default);
                         Document document = new Document();
                         document.Add(new Field("DataSource", "Document", Field.Store.YES, Field.Index.NO));
                         document.Add(new Field("DocPath", path, Field.Store.YES, Field.Index.NO));                        
-                        document.Add(new Field("Content", contents));
+                        document.Add(new Field("Content", contents.ReadToEnd(), Field.Store.YES, Field.Index.TOKENIZED));
+                        contents.Close();
                         lstDocument.Add(document);
                     }
                 }
@@ -156,12 +157,11 @@ namespace Supervision.Search.FullTextSearch
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             finally
             {
-                // The reader is closed on every path; documents built before an error are still
-                // returned.
+                // The reader is closed on every path; an error reaches the caller.
                 resultReader.Close();
             }
             return lstDocument;

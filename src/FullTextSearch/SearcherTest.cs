@@ -55,7 +55,6 @@ namespace Supervision.Search.FullTextSearch
             // The index folder is the configured root plus "userindex\files", so the setting has
             // to end with a path separator.
             string indexpath = ConfigurationManager.AppSettings["indexFullpath"] + "userindex" + "\\" + "files";
-            IndexSearcher theSearcher = new IndexSearcher(indexpath);
             
             BooleanQuery andquery = new BooleanQuery();
             //OR逻辑，1个条件满足就可以了
@@ -116,6 +115,7 @@ namespace Supervision.Search.FullTextSearch
             }
 
             // With a blank keyword andquery has no clauses, and the returned table is empty.
+            IndexSearcher theSearcher = new IndexSearcher(indexpath);
             Hits hits = theSearcher.Search(andquery);
             DataTable result = new DataTable();
             result.Columns.Add(new DataColumn("ID", typeof(string)));
@@ -176,7 +176,6 @@ namespace Supervision.Search.FullTextSearch
             start = start + 1;
             string wordstr = keyword;
             string indexpath = ConfigurationManager.AppSettings["indexFullpath"] + "unitindex" + "\\" + "files";
-            IndexSearcher theSearcher = new IndexSearcher(indexpath);
 
             BooleanQuery andquery = new BooleanQuery();
             //OR逻辑，1个条件满足就可以了
@@ -209,6 +208,7 @@ namespace Supervision.Search.FullTextSearch
                 }
             }
 
+            IndexSearcher theSearcher = new IndexSearcher(indexpath);
             Hits hits = theSearcher.Search(andquery);
             DataTable result = new DataTable();
             result.Columns.Add(new DataColumn("ID", typeof(string)));
@@ -251,7 +251,6 @@ namespace Supervision.Search.FullTextSearch
             start = start+1;
             string wordstr = keyword;
             string indexpath = ConfigurationManager.AppSettings["indexFullpath"] + "addresindex" + "\\" + "files";
-            IndexSearcher theSearcher = new IndexSearcher(indexpath);
 
             BooleanQuery andquery = new BooleanQuery();
             //OR逻辑，1个条件满足就可以了
@@ -284,6 +283,7 @@ namespace Supervision.Search.FullTextSearch
                 }
             }
 
+            IndexSearcher theSearcher = new IndexSearcher(indexpath);
             Hits hits = theSearcher.Search(andquery);
             DataTable result = new DataTable();
             result.Columns.Add(new DataColumn("ID", typeof(string)));

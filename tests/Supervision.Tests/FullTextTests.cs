@@ -59,8 +59,10 @@ namespace Supervision.Tests
             DataTable fromSubfolder = Find("专项检查", "", out max);
             Assert.Equal("Document", fromSubfolder.Rows[0]["DataSource"]);
             Assert.EndsWith("report.txt", (string)fromSubfolder.Rows[0]["DocPath"]);
+            Assert.Contains("<font style =\"color:red\">专</font>", (string)fromSubfolder.Rows[0]["Content"]);
             DataTable fromPlainFolder = Find("廉政教育", "", out max);
             Assert.EndsWith("note.txt", (string)fromPlainFolder.Rows[0]["DocPath"]);
+            Assert.Contains("<font style =\"color:red\">廉</font>", (string)fromPlainFolder.Rows[0]["Content"]);
             Assert.Equal("PE004", Find("赵六", "", out max).Rows[0]["PKey"]);
         }
 
