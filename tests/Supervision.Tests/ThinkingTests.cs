@@ -75,6 +75,7 @@ namespace Supervision.Tests
             DbFixture.WaitFor(() => Count("t_thinking_personclue", "TK4") == "2");
             Assert.Equal("tab_s_clue", DbFixture.Scalar("select SOURCE from t_thinking_personclue where THINKINGID='TK4' and CLUECODE='SC1'"));
             Assert.Equal("廉政监察类", DbFixture.Scalar("select CLUEOBJECTTYPE from t_thinking_personclue where THINKINGID='TK4' and CLUECODE='SC1'"));
+            Assert.Equal("张三", DbFixture.Scalar("select APPELLEE from t_thinking_personclue where THINKINGID='TK4' and CLUECODE='SC1' and APPELLEEID='PE001'"));
             Assert.Equal("tab_otheroffice_message", DbFixture.Scalar("select SOURCE from t_thinking_personclue where THINKINGID='TK4' and CLUECODE='MSG1'"));
         }
 

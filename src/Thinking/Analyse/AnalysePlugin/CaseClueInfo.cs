@@ -27,6 +27,10 @@ namespace Supervision.Search.Thinking.Analyse.AnalysePlugin
 
                     foreach (DataRow row in ds.Tables["t_caseclue"].Rows)
                     {
+                        // A clue with no object rows gives no appellee id from the left join: no
+                        // object to record or follow.
+                        if (row["appelleeid"] == DBNull.Value)
+                            continue;
                         DataRow dr = DataSource.Tables["t_thinking_personclue"].NewRow();
                         
                         dr["THINKINGID"] = StartInfo.ThinkingID;
