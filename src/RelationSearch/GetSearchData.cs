@@ -148,7 +148,8 @@ namespace Supervision.Search.RelationSearch
                 "select PERSON1,person1name,'' from TAB_P_FAMILYMEMBER where person2='" + EscapeSql(id) + "') b " +
                 "LEFT JOIN TAB_PERSON a ON a.ID = b.ID ";
             }
-            DBFactory.Local.LoadDataSet(Findsql, Findds_dataset, "Data");
+            if (Findsql != "")
+                DBFactory.Local.LoadDataSet(Findsql, Findds_dataset, "Data");
             return Findds_dataset;
         }
 
@@ -169,7 +170,7 @@ namespace Supervision.Search.RelationSearch
             {
                 Findsql += " select count(id) from TAB_P_FAMILYMEMBER where person1='" + EscapeSql(id) + "' or person2='" + EscapeSql(id) + "'";
             }
-            int Findrow = Convert.ToInt32(DBFactory.Local.ExecuteScalar(Findsql));
+            int Findrow = Findsql == "" ? 0 : Convert.ToInt32(DBFactory.Local.ExecuteScalar(Findsql));
             if (Findrow == 0)
             {
                 Findnode = null;
@@ -570,8 +571,8 @@ namespace Supervision.Search.RelationSearch
             string Findsql = "select casecode AS ID,casecode AS nodetext,'案件名称：'|| casename  || '<br>'||'承办单位："
             +"'||ORGANNAME||'<br>'||'承办处室："
             +"'||DEPART||'<br>'||'案件类型："
-            +"'||CASENATURE||'<br>'||'案件性质："
-            +"'||CASETYPE||'<br>"
+            +"'||CASETYPE||'<br>'||'案件性质："
+            +"'||CASENATURE||'<br>"
             +"'||'被调查人工作单位：' ||WORKUNIT AS info,'' AS nodecode,'t_case' as tablename    from t_case";
             if (!string.IsNullOrEmpty(id))
                 Findsql += " where APPELLEEID like '" + EscapeSql(id) + "%'";

@@ -39,8 +39,9 @@ namespace Supervision.Search.RelationSearch
                         string personID = Supervision.DataAccess.DBFactory.Local.ExecuteScalar("select ID from TAB_PERSON where NAME = '" + s.Replace("'", "''") + "'");
                         if (personID == "")
                         {
-                            // One unknown name stops the parsing. The ids found before it stay in
-                            // the list.
+                            // One unknown name stops the parsing and drops the ids found before it,
+                            // so nothing is searched.
+                            IDList.Clear();
                             return;//有字符不存在，没有相关联系
                         }
                         else
@@ -114,13 +115,13 @@ namespace Supervision.Search.RelationSearch
 
             for (int i = 1; i < lsr.Count; i++)
             {
-                int matchCount = 0;
                 for (int j = 0; j < lrpn.Count; j++)
                 {
+                    int matchCount = 0;
                     foreach (ResultPersonNode item in lsr[i].GetResult())
                     {
                         pni = item as ResultPersonNode;
-                        if (pni.ID == lrpn[0].ID)//取第一个结果集作为比较对象
+                        if (pni.ID == lrpn[j].ID)//取第一个结果集作为比较对象
                         {
                             matchCount++;
                         }

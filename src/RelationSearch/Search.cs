@@ -30,6 +30,7 @@ namespace Supervision.Search.RelationSearch
         private string ImgFilePath(string sfzh, string bclj, string bsxdlj)
         {
             string filePath = "";
+            IDataReader dr = null;
 
             try
             {
@@ -37,7 +38,7 @@ namespace Supervision.Search.RelationSearch
 
                 sql = "SELECT zp  FROM zx_smk_zpxx WHERE centercode IN (select centercode from smk_ga  WHERE sfzh ='" + EscapeSql(sfzh) + "')";
 
-                IDataReader dr = DBFactory.LocalZP.ExecuteReader(sql);
+                dr = DBFactory.LocalZP.ExecuteReader(sql);
 
                 if (dr.Read())
                 {
@@ -63,12 +64,15 @@ namespace Supervision.Search.RelationSearch
 
 
                 }
-
-                dr.Close();
             }
 
             catch
             {
+            }
+            finally
+            {
+                // 保存照片出错时也关闭读取器及其连接
+                if (dr != null) dr.Close();
             }
 
             return filePath;
@@ -156,7 +160,7 @@ namespace Supervision.Search.RelationSearch
             node.sourceorgan = "";
             node.id = RP.RequestForm["id"].ToString();
 
-            if (this.GetBasicData(RP) != null) list.Add(this.GetBasicDataNode(RP));
+            if (this.GetBasicData(RP).Tables["tab_person"].Rows.Count > 0) list.Add(this.GetBasicDataNode(RP));
 
             gribnode = (new GetSearchData()).GetPersonWorkUnitNode(RP);
             if (gribnode != null) list.Add(gribnode);

@@ -29,11 +29,11 @@ namespace Supervision.Tests
         }
 
         [Fact]
-        public void UnknownNameStopsTheParsing()
+        public void UnknownNameGivesNoRelation()
         {
             RelationProcess process = new RelationProcess("张三,无此人,钱七");
             process.Start();
-            Assert.Equal(new[] { "PE001" }, process.GetResultDS().Tables.Cast<DataTable>().Select(t => t.TableName).ToArray());
+            Assert.Empty(process.GetResultDS().Tables);
         }
 
         [Fact]

@@ -50,6 +50,8 @@ namespace Supervision.Tests
             JArray none = (JArray)JObject.Parse(new TreeSearch().GetAttachData(DbFixture.Request(Node("PE004"), "PE004", site)))["data"];
             Assert.Equal(new[] { "tab_person", "tab_unit", "assets" }, none.Select(n => (string)n["nodecode"]).ToArray());
             Assert.Empty(new GetSearchData().Getassets(DbFixture.Request(Node("PE004"), "PE004")));
+            JArray unknown = (JArray)JObject.Parse(new TreeSearch().GetAttachData(DbFixture.Request(Node("PE999"), "PE999", site)))["data"];
+            Assert.Equal(new[] { "assets" }, unknown.Select(n => (string)n["nodecode"]).ToArray());
         }
 
         [Fact]
