@@ -160,7 +160,8 @@ namespace Supervision.Search.RelationSearch
             node.sourceorgan = "";
             node.id = RP.RequestForm["id"].ToString();
 
-            if (this.GetBasicData(RP).Tables["tab_person"].Rows.Count > 0) list.Add(this.GetBasicDataNode(RP));
+            gribnode = this.GetBasicDataNode(RP);
+            if (gribnode != null) list.Add(gribnode);
 
             gribnode = (new GetSearchData()).GetPersonWorkUnitNode(RP);
             if (gribnode != null) list.Add(gribnode);
