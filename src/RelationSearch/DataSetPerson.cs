@@ -100,7 +100,7 @@ namespace Supervision.Search.RelationSearch
 			// unique within tab_person. A duplicate or null id throws when the row is added.
 			tab_person.Constraints.Add("PK_tab_person", new DataColumn[]
 			{
-				(DataColumn)tab_person.Columns["id"]
+				tab_person.Columns["id"]
 			}
 				, true);
 			// Each asset table links to a person through personid and idcardnum. Neither link is
@@ -120,7 +120,7 @@ namespace Supervision.Search.RelationSearch
 			// number of rows here.
 			tab_person_assets_bank.Constraints.Add("PK_tab_person_assets_bank", new DataColumn[]
 			{
-				(DataColumn)tab_person_assets_bank.Columns["id"]
+				tab_person_assets_bank.Columns["id"]
 			}
 				, true);
 			Tables.Add(tab_person_assets_car);
@@ -137,7 +137,7 @@ namespace Supervision.Search.RelationSearch
 			tab_person_assets_car.Columns.Add("assettype",typeof(System.String));    
 			tab_person_assets_car.Constraints.Add("PK_tab_person_assets_car", new DataColumn[]
 			{
-				(DataColumn)tab_person_assets_car.Columns["id"]
+				tab_person_assets_car.Columns["id"]
 			}
 				, true);
 			Tables.Add(tab_person_assets_house);
@@ -169,7 +169,7 @@ namespace Supervision.Search.RelationSearch
 			tab_person_assets_house.Columns.Add("selleridcardnum",typeof(System.String));    
 			tab_person_assets_house.Constraints.Add("PK_tab_person_assets_house", new DataColumn[]
 			{
-				(DataColumn)tab_person_assets_house.Columns["id"]
+				tab_person_assets_house.Columns["id"]
 			}
 				, true);
 			Tables.Add(tab_person_assets_others);
@@ -184,7 +184,7 @@ namespace Supervision.Search.RelationSearch
 			tab_person_assets_others.Columns.Add("assettype",typeof(System.String));    
 			tab_person_assets_others.Constraints.Add("PK_tab_person_assets_others", new DataColumn[]
 			{
-				(DataColumn)tab_person_assets_others.Columns["id"]
+				tab_person_assets_others.Columns["id"]
 			}
 				, true);
 			Tables.Add(tab_person_assets_salary);
@@ -201,7 +201,7 @@ namespace Supervision.Search.RelationSearch
 			tab_person_assets_salary.Columns.Add("assettype",typeof(System.String));    
 			tab_person_assets_salary.Constraints.Add("PK_tab_person_assets_salary", new DataColumn[]
 			{
-				(DataColumn)tab_person_assets_salary.Columns["id"]
+				tab_person_assets_salary.Columns["id"]
 			}
 				, true);
 			// This table stores a relative by id and also by name in relatedpersonname. The name
@@ -215,7 +215,7 @@ namespace Supervision.Search.RelationSearch
 			tab_person_familymember.Columns.Add("relatedpersonname",typeof(System.String));    
 			tab_person_familymember.Constraints.Add("PK_tab_person_familymember", new DataColumn[]
 			{
-				(DataColumn)tab_person_familymember.Columns["id"]
+				tab_person_familymember.Columns["id"]
 			}
 				, true);
 			// This table is keyed on xfno instead of id, so loading two rows with the same xfno
@@ -254,7 +254,7 @@ namespace Supervision.Search.RelationSearch
 			tab_person_xf.Columns.Add("xfdate",typeof(System.DateTime));    
 			tab_person_xf.Constraints.Add("PK_tab_person_xf", new DataColumn[]
 			{
-				(DataColumn)tab_person_xf.Columns["xfno"]
+				tab_person_xf.Columns["xfno"]
 			}
 				, true);
 			// This table stores a link as an unordered pair, person1 and person2. A person may sit
@@ -269,7 +269,7 @@ namespace Supervision.Search.RelationSearch
 			tab_p_familymember.Columns.Add("person2name",typeof(System.String));    
 			tab_p_familymember.Constraints.Add("PK_tab_p_familymember", new DataColumn[]
 			{
-				(DataColumn)tab_p_familymember.Columns["id"]
+				tab_p_familymember.Columns["id"]
 			}
 				, true);
 
@@ -332,7 +332,7 @@ namespace Supervision.Search.RelationSearch
 			// data throws.
 			t_caseclue.Constraints.Add("PK_t_caseclue", new DataColumn[]
 			{
-				(DataColumn)t_caseclue.Columns["cluecode"]}, true);
+				t_caseclue.Columns["cluecode"]}, true);
 
 
 			// Cases are keyed on casecode. The appellee fields repeat person data taken at case
@@ -362,7 +362,7 @@ namespace Supervision.Search.RelationSearch
 			t_case.Columns.Add("idcardnum",typeof(System.String));	
 			t_case.Constraints.Add("PK_t_case", new DataColumn[]
 			{
-				(DataColumn)t_case.Columns["casecode"]
+				t_case.Columns["casecode"]
 			}
 				, true);
 		}
