@@ -9,8 +9,8 @@ namespace Supervision.Search.Thinking.Analyse
     {
         private string thinkingID;
         private string name;
-        private string targetID;
-        private string targetName;
+        private string personID;
+        private string personName;
 
         private string source;
 
@@ -32,19 +32,16 @@ namespace Supervision.Search.Thinking.Analyse
             set { name = value; }
         }
 
-        /// <summary>
-        /// PersonID and PersonName are stored in fields named targetID and targetName.
-        /// </summary>
         public string PersonID
         {
-            get { return targetID; }
-            set { targetID = value; }
+            get { return personID; }
+            set { personID = value; }
         }
 
         public string PersonName
         {
-            get { return targetName; }
-            set { targetName = value; }
+            get { return personName; }
+            set { personName = value; }
         }
 
         public string Source
