@@ -30,7 +30,6 @@ namespace Supervision.Search.RelationSearch
 
             if (keywordStrList.Length != 0)
             {
-                List<int> iList = new List<int>();
                 foreach (string s in keywordStrList)
                 {
                     // Empty entries from doubled or trailing commas are skipped.
@@ -106,11 +105,9 @@ namespace Supervision.Search.RelationSearch
         private List<ResultPersonNode> Match(List<SearchResult> lsr)
         {
             List<ResultPersonNode> lrpn = new List<ResultPersonNode>();
-            ResultPersonNode pni;
             foreach (ResultPersonNode item in lsr[0].GetResult())
             {
-                pni = item as ResultPersonNode;
-                lrpn.Add(pni);
+                lrpn.Add(item);
             }
 
             for (int i = 1; i < lsr.Count; i++)
@@ -120,8 +117,7 @@ namespace Supervision.Search.RelationSearch
                     int matchCount = 0;
                     foreach (ResultPersonNode item in lsr[i].GetResult())
                     {
-                        pni = item as ResultPersonNode;
-                        if (pni.ID == lrpn[j].ID)//取第一个结果集作为比较对象
+                        if (item.ID == lrpn[j].ID)//取第一个结果集作为比较对象
                         {
                             matchCount++;
                         }
