@@ -754,10 +754,9 @@ namespace Supervision.Search.RelationSearch
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             Node Findnode = new Node();
             DataSet Findds_dataset = new DataSet();
-            string sql = id;
             string Findsql = "select id,name,address,CORPORATE,CORPORATEIDCARDNUM,CORPORATEID from tab_unit";
-            if (!string.IsNullOrEmpty(sql))
-                Findsql += " where id='" + EscapeSql(sql) + "'";
+            if (!string.IsNullOrEmpty(id))
+                Findsql += " where id='" + EscapeSql(id) + "'";
             DBFactory.Local.LoadDataSet(Findsql, Findds_dataset, "tab_unit");
             if (Findds_dataset.Tables["tab_unit"].Rows.Count == 0)
             {
@@ -784,8 +783,7 @@ namespace Supervision.Search.RelationSearch
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             DataSet Findds_dataset = new DataSet();
             Node Findnode = new Node();
-            string sql = info;
-            string Findsql = "select id,STOCKUNITNAME AS nodetext,'' AS info,'tab_s_govstock' AS nodecode  from tab_s_govstock where STOCKUNITNAME='" + EscapeSql(sql) + "' ";
+            string Findsql = "select id,STOCKUNITNAME AS nodetext,'' AS info,'tab_s_govstock' AS nodecode  from tab_s_govstock where STOCKUNITNAME='" + EscapeSql(info) + "' ";
             DBFactory.Local.LoadDataSet(Findsql, Findds_dataset, "tab_s_govstock");
             if (Findds_dataset.Tables["tab_s_govstock"].Rows.Count == 0)
             {
@@ -795,8 +793,8 @@ namespace Supervision.Search.RelationSearch
             {
                 Findnode.nodetext = "政府采购信息";
                 Findnode.nodecode = "tab_s_govstock";
-                Findnode.id = sql;
-                Findnode.info = sql;
+                Findnode.id = info;
+                Findnode.info = info;
             }
             return Findnode;
         }
@@ -826,8 +824,7 @@ namespace Supervision.Search.RelationSearch
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             DataSet Findds_dataset = new DataSet();
             Node Findnode = new Node();
-            string sql = info;
-            string Findsql = "select id,PROJECTNAME as nodetext,'tab_s_hzprojects' as nodecode,'' as info,'tab_s_hzprojects' as tablename from tab_s_hzprojects where zbdw='" + EscapeSql(sql) + "'";
+            string Findsql = "select id,PROJECTNAME as nodetext,'tab_s_hzprojects' as nodecode,'' as info,'tab_s_hzprojects' as tablename from tab_s_hzprojects where zbdw='" + EscapeSql(info) + "'";
             DBFactory.Local.LoadDataSet(Findsql, Findds_dataset, "tab_s_hzprojects");
             if (Findds_dataset.Tables["tab_s_hzprojects"].Rows.Count == 0)
             {
@@ -837,8 +834,8 @@ namespace Supervision.Search.RelationSearch
             {
                 Findnode.nodetext = "工程招投标信息";
                 Findnode.nodecode = "tab_s_hzprojects";
-                Findnode.id = sql;
-                Findnode.info = sql;
+                Findnode.id = info;
+                Findnode.info = info;
             }
             return Findnode;
         }
