@@ -52,7 +52,6 @@ namespace Supervision.Search.RelationSearch
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             string id = (string)node["id"];
             Node Findnode = new Node();
-            DataSet Findds_dataset = new DataSet();
 
 
             string Findsql = "select Count(*) from TAB_PERSON_ASSETS_BANK";
@@ -103,7 +102,6 @@ namespace Supervision.Search.RelationSearch
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             string id = (string)node["id"];
             Node Findnode = new Node();
-            DataSet Findds_dataset = new DataSet();
             
             string Findsql;
             Findsql = "select Count(*) from TAB_PERSON_ASSETS_CAR";
@@ -163,7 +161,6 @@ namespace Supervision.Search.RelationSearch
             Node Findnode = new Node();
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             string id = (string)node["id"];
-            DataSet Findds_dataset = new DataSet();
             
             string Findsql = "";
             if (!string.IsNullOrEmpty(id))
@@ -217,7 +214,6 @@ namespace Supervision.Search.RelationSearch
             Node Findnode = new Node();
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             string id = (string)node["id"];
-            DataSet Findds_dataset = new DataSet();
             
             string Findsql = "select count(id) from TAB_PERSON_ASSETS_HOUSE";
             if (!string.IsNullOrEmpty(id))
@@ -268,7 +264,6 @@ namespace Supervision.Search.RelationSearch
             Node Findnode = new Node();
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             string id = (string)node["id"];
-            DataSet Findds_dataset = new DataSet();
             
             string Findsql = "select count(id) from TAB_PERSON_ASSETS_OTHERS";
             if (!string.IsNullOrEmpty(id))
@@ -295,7 +290,6 @@ namespace Supervision.Search.RelationSearch
         /// <returns></returns>
         public List<Node> Getassets(RequestParams RP)
         {
-            Node Findnode = new Node();
             List<Node> list = new List<Node>();
             Node Newnode = new Node();
             Newnode = new GetSearchData().GetPersonSalaryNode(RP);//工资节点
@@ -324,9 +318,7 @@ namespace Supervision.Search.RelationSearch
         public Node GetAssetsNode(RequestParams RP)
         {
             JObject node = JObject.Parse(RP.RequestForm["node"]);
-            DataSet Findds_dataset = new DataSet();
             Node n = new Node();
-            Node Findnode = new Node();
             string id = (string)node["id"];
             n.nodetext = "资产信息";
             n.nodecode = "assets";
@@ -366,7 +358,6 @@ namespace Supervision.Search.RelationSearch
             Node Findnode = new Node();
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             string id = (string)node["id"];
-            DataSet Findds_dataset = new DataSet();
             
             string Findsql = "select Count(*) from tab_person_assets_salary";
             if (!string.IsNullOrEmpty(id))
@@ -485,7 +476,6 @@ namespace Supervision.Search.RelationSearch
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             string id = (string)node["id"];
             string AccessLevel = RP.Cookies[Common.EnumCookiesName.AccessLevel.ToString()].Value;
-            DataSet Findds_dataset = new DataSet();
             
             string Findsql = "select count(cluecode) from t_caseclue";
             if (!string.IsNullOrEmpty(id))
@@ -537,7 +527,6 @@ namespace Supervision.Search.RelationSearch
             Node Findnode = new Node();
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             string id = (string)node["id"];
-            DataSet Findds_dataset = new DataSet();
             
             string Findsql = "select count(xfno) from tab_person_xf";
             if (!string.IsNullOrEmpty(id))
@@ -591,7 +580,6 @@ namespace Supervision.Search.RelationSearch
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             string id = (string)node["id"];
             string AccessLevel = RP.Cookies[Common.EnumCookiesName.AccessLevel.ToString()].Value;
-            DataSet Findds_dataset = new DataSet();
             
             string Findsql = "select Count(casecode) from t_case";
             if (!string.IsNullOrEmpty(id))
@@ -672,8 +660,6 @@ namespace Supervision.Search.RelationSearch
             string id = (string)node["id"];
             string info = (string)node["info"];
 
-            DataSet Findds_dataset = new DataSet();
-            Node Findnode = new Node();
             List<Node> list = new List<Node>();
             Node Newnode = new Node();
             if (id != string.Empty)
@@ -706,7 +692,6 @@ namespace Supervision.Search.RelationSearch
         {
             JObject node = JObject.Parse(RP.RequestForm["node"]);
             DataSet Findds_dataset = new DataSet();
-            Node n = new Node();
             Node Findnode = new Node();
             string id = (string)node["id"];
 
