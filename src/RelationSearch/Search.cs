@@ -149,40 +149,39 @@ namespace Supervision.Search.RelationSearch
         }
         public string GetAttachData(RequestParams RP)
         {
-            DataSet ds = new DataSet();
             JObject rss = new JObject();
 
 
-            Node gribnode;
+            Node childnode;
             List<Node> list = new List<Node>();
             Node node = new Node();
             node.nodetext = "";
             node.sourceorgan = "";
             node.id = RP.RequestForm["id"].ToString();
 
-            gribnode = this.GetBasicDataNode(RP);
-            if (gribnode != null) list.Add(gribnode);
+            childnode = this.GetBasicDataNode(RP);
+            if (childnode != null) list.Add(childnode);
 
-            gribnode = (new GetSearchData()).GetPersonWorkUnitNode(RP);
-            if (gribnode != null) list.Add(gribnode);
+            childnode = (new GetSearchData()).GetPersonWorkUnitNode(RP);
+            if (childnode != null) list.Add(childnode);
 
-            gribnode = (new GetSearchData()).GetAssetsNode(RP);
-            if (gribnode != null) list.Add(gribnode);
+            childnode = (new GetSearchData()).GetAssetsNode(RP);
+            if (childnode != null) list.Add(childnode);
 
-            gribnode = (new GetSearchData()).GetPersonJobNode(RP);
-            if (gribnode != null) list.Add(gribnode);
+            childnode = (new GetSearchData()).GetPersonJobNode(RP);
+            if (childnode != null) list.Add(childnode);
 
-            gribnode = (new GetSearchData()).GetPersonFamilymemberNode(RP);
-            if (gribnode != null) list.Add(gribnode);
+            childnode = (new GetSearchData()).GetPersonFamilymemberNode(RP);
+            if (childnode != null) list.Add(childnode);
 
-            gribnode = (new GetSearchData()).GetPersonCaseClueNode(RP);
-            if (gribnode != null) list.Add(gribnode);
+            childnode = (new GetSearchData()).GetPersonCaseClueNode(RP);
+            if (childnode != null) list.Add(childnode);
 
-            gribnode = (new GetSearchData()).GetPersonXFNode(RP);
-            if (gribnode != null) list.Add(gribnode);
+            childnode = (new GetSearchData()).GetPersonXFNode(RP);
+            if (childnode != null) list.Add(childnode);
 
-            gribnode = (new GetSearchData()).GetCaseNode(RP);
-            if (gribnode != null) list.Add(gribnode);
+            childnode = (new GetSearchData()).GetCaseNode(RP);
+            if (childnode != null) list.Add(childnode);
 
 
             rss.Add("data", JArray.FromObject(list));
