@@ -52,14 +52,14 @@ namespace Supervision.Search.FullTextSearch
             AddDataBaseRow("TAB_S_PROPERTYRIGHTDEALING", "ID", "ID");
         }
         /// <summary>
-        /// notcotnet is a comma-separated list of fields that are not indexed as content. keyfield
+        /// notcontent is a comma-separated list of fields that are not indexed as content. keyfield
         /// names the column used to identify each record.
         /// </summary>
-        private void AddDataBaseRow(string tablename, string notcotnet, string keyfield)
+        private void AddDataBaseRow(string tablename, string notcontent, string keyfield)
         {
             DSConfig.DataBaseRow dr = Config.DataBase.NewDataBaseRow();
             dr.TableName = tablename;
-            dr.NotContentFields = notcotnet;
+            dr.NotContentFields = notcontent;
             dr.KeyField = keyfield;
             Config.DataBase.Rows.Add(dr);
         }
