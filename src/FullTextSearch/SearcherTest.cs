@@ -22,10 +22,6 @@ namespace Supervision.Search.FullTextSearch
 
         //全文检索分词器
         Lucene.Net.Analysis.PanGu.PanGuAnalyzer analyzer;
-        QueryParser theParser;
-        IndexSearcher theSearcher;
-        //高亮标亮器
-        Highlighter highlighter;
 
         BratadorSearcherTest bratadorSearcher;
 
@@ -57,10 +53,7 @@ namespace Supervision.Search.FullTextSearch
             string indexpath = ConfigurationManager.AppSettings["indexFullpath"] + "userindex" + "\\" + "files";
             
             BooleanQuery andquery = new BooleanQuery();
-            //OR逻辑，1个条件满足就可以了
-            BooleanQuery orquery1 = new BooleanQuery();
             string numbstr = "";
-            string numbstr1 = "";
 
             //多条件的
             if (!IsNull(wordstr))
@@ -178,8 +171,6 @@ namespace Supervision.Search.FullTextSearch
             string indexpath = ConfigurationManager.AppSettings["indexFullpath"] + "unitindex" + "\\" + "files";
 
             BooleanQuery andquery = new BooleanQuery();
-            //OR逻辑，1个条件满足就可以了
-            BooleanQuery orquery1 = new BooleanQuery();
 
             //多条件的
             if (!IsNull(wordstr))
@@ -253,8 +244,6 @@ namespace Supervision.Search.FullTextSearch
             string indexpath = ConfigurationManager.AppSettings["indexFullpath"] + "addresindex" + "\\" + "files";
 
             BooleanQuery andquery = new BooleanQuery();
-            //OR逻辑，1个条件满足就可以了
-            BooleanQuery orquery1 = new BooleanQuery();
 
             //多条件的
             if (!IsNull(wordstr))
