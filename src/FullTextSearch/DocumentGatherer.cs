@@ -117,8 +117,8 @@ namespace Supervision.Search.FullTextSearch
                     // 表名过滤按 BratadorSearcher 的写法：大写、去掉下划线
                     document.Add(new Field("NotTableName", tableName.ToUpper().Replace("_", ""), Field.Store.NO, Field.Index.TOKENIZED));
 
-                    // KeyField must name a column of the result, or GetOrdinal throws and the loop
-                    // ends in the catch.
+                    // KeyField must name a column of the result, or GetOrdinal throws to the
+                    // caller.
                     int keyFieldOrder = resultReader.GetOrdinal(drTableInfo.KeyField);
                     string key = resultReader.GetValue(keyFieldOrder).ToString();
                     document.Add(new Field("PKey", key, Field.Store.YES, Field.Index.NO));
@@ -154,10 +154,6 @@ namespace Supervision.Search.FullTextSearch
                     document.Add(new Field("Content", strBuilder.ToString(), Field.Store.YES, Field.Index.TOKENIZED));
                     lstDocument.Add(document);
                 }
-            }
-            catch (Exception ex)
-            {
-                throw;
             }
             finally
             {
