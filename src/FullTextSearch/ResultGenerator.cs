@@ -167,8 +167,7 @@ namespace Supervision.Search.FullTextSearch
                 {                  
                     // Returns one best fragment, with "..." as the separator. A null result from
                     // Highlighter is passed on as it is.
-                    string vBestText = lighter.GetBestFragments(stream, ret, 1, "...");
-                    return vBestText;
+                    return lighter.GetBestFragments(stream, ret, 1, "...");
                 }
                 else
                     return ret;
